@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Configuration.Install;
 using System.IO;
+using System.Reflection;
 using Calbevex.Software.Cdnlib.Install;
 using Xunit;
 
@@ -89,6 +90,15 @@ namespace Calbevex.DccLS_Uninstall.Tests
                 () => new Uninstaller1().Uninstall(new Hashtable()));
             // Mono's InstallException drops its inner exception, so the message carries the error.
             Assert.StartsWith("UnexpectedError: Object reference not set", e.Message);
+        }
+
+        [Fact]
+        public void AssemblyCarriesVersionInfo()
+        {
+            Assembly assembly = typeof(Uninstaller1).Assembly;
+            Assert.Equal(VersionInfo.Version, assembly.GetName().Version.ToString());
+            Assert.Equal(VersionInfo.ProductName,
+                assembly.GetCustomAttribute<AssemblyProductAttribute>().Product);
         }
     }
 }
